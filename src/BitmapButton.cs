@@ -132,6 +132,17 @@ namespace LorroZo
             }
         }
 
+        /// <summary>
+        /// Lays out the plain look's rectangle so its whole border shows; e is not read, since
+        /// the Image setter passes null.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            f_rect = new Rectangle(0, 0, this.Width - 1, this.Height - 1);
+            this.Invalidate();
+            base.OnResize(e);
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             DoMouseDown();
