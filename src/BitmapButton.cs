@@ -169,7 +169,7 @@ namespace LorroZo
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            Graphics graph = this.CreateGraphics();
+            Graphics graph = e.Graphics;
             CreateGraphObjects();
 
             graph.Clear(this.BackColor);
@@ -237,6 +237,18 @@ namespace LorroZo
                 f_brush_pressed = new SolidBrush(Color.FromArgb(255, 255, 255));
                 f_pen = new Pen(Color.Black);
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && f_pen != null)
+            {
+                f_brush_normal.Dispose();
+                f_brush_disabled.Dispose();
+                f_brush_pressed.Dispose();
+                f_pen.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         protected override void OnEnabledChanged(EventArgs e)

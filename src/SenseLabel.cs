@@ -37,16 +37,22 @@ namespace LorroZo
        
         protected override void OnPaint(PaintEventArgs e)
         {
-            Graphics graph = this.CreateGraphics();
+            Graphics graph = e.Graphics;
 
             graph.Clear(this.BackColor);
 
-            graph.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), new Rectangle(0, 0, this.Size.Width, this.Size.Height));
+            using (SolidBrush brush = new SolidBrush(this.ForeColor))
+            {
+                graph.DrawString(this.Text, this.Font, brush, new Rectangle(0, 0, this.Size.Width, this.Size.Height));
+            }
 
             if (_Selected)
             {
                 // Draws the underline two pixels above the bottom edge, in the text color.
-                graph.DrawLine(new Pen(this.ForeColor), 0, this.Size.Height - 2, this.Size.Width, this.Size.Height - 2);
+                using (Pen pen = new Pen(this.ForeColor))
+                {
+                    graph.DrawLine(pen, 0, this.Size.Height - 2, this.Size.Width, this.Size.Height - 2);
+                }
             }
         }
     }

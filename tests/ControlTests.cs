@@ -7,7 +7,7 @@ namespace LorroZo
 {
     /// <summary>
     /// One test a job of shared/JOBS.md: each control sits on a shown form, and its looks are read
-    /// from the screen, since it paints through CreateGraphics().
+    /// from the screen, or from DrawToBitmap where the paint args' graphics must be drawn on.
     /// </summary>
     public class ControlTests
     {
@@ -71,6 +71,9 @@ namespace LorroZo
                 AssertColor(Color.Black, At(button, 0, 0));
                 AssertColor(Color.Black, At(button, 59, 29));
                 AssertColor(Color.LightGray, At(button, 30, 15));
+                Bitmap drawn = new Bitmap(60, 30);
+                button.DrawToBitmap(drawn, new Rectangle(0, 0, 60, 30));
+                AssertColor(Color.LightGray, drawn.GetPixel(30, 15));
                 button.Press();
                 AssertColor(Color.White, At(button, 30, 15));
                 button.Release();
@@ -181,6 +184,9 @@ namespace LorroZo
                 label.PerformClick();
                 Assert.True(label.Selected);
                 AssertColor(Color.Red, At(label, 60, 38));
+                Bitmap drawn = new Bitmap(120, 40);
+                label.DrawToBitmap(drawn, new Rectangle(0, 0, 120, 40));
+                AssertColor(Color.Red, drawn.GetPixel(60, 38));
                 label.PerformClick();
                 Assert.False(label.Selected);
                 AssertColor(label.BackColor, At(label, 60, 38));
