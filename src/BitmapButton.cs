@@ -36,7 +36,7 @@ namespace LorroZo
         public int Tag;
 
         [DllImport("coredll.Dll")]
-        private static extern int PlaySound(string strImageName, IntPtr pProcessAttributes, int Param);
+        private static extern int PlaySound(string soundName, IntPtr module, int flags);
         static string Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
 
         public BitmapButton()
