@@ -234,7 +234,7 @@ namespace LorroZo
             {
                 f_brush_normal = new SolidBrush(Color.LightGray);
                 f_brush_disabled = new SolidBrush(Color.Gray);
-                f_brush_pressed = new SolidBrush(Color.FromArgb(255, 255, 255));
+                f_brush_pressed = new SolidBrush(Color.White);
                 f_pen = new Pen(Color.Black);
             }
         }
