@@ -18,7 +18,7 @@ namespace LorroZo
             Disabled = 0,
             Normal = 1,
             Pressed = 2
-        } ;
+        }
         SolidBrush f_brush_disabled;
         SolidBrush f_brush_normal;
         SolidBrush f_brush_pressed;

@@ -30,7 +30,7 @@ namespace LorroZo
 
         protected override void OnClick(EventArgs e)
         {
-            this.Selected = (!this.Selected);
+            this.Selected = !this.Selected;
             
             base.OnClick(e);
         }
