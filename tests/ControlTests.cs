@@ -6,8 +6,8 @@ using Xunit;
 namespace LorroZo
 {
     /// <summary>
-    /// One test a job of shared/JOBS.md: each control sits on a shown form, and its looks are read
-    /// from the screen, or from DrawToBitmap where the paint args' graphics must be drawn on.
+    /// One test for each thing the controls do: each control sits on a shown form, and its looks
+    /// are read from the screen, or from DrawToBitmap where the paint args' graphics must be drawn on.
     /// </summary>
     public class ControlTests
     {
